@@ -4,9 +4,7 @@ using com.playGenesis.VkUnityPlugin;
 using Facebook.MiniJSON;
 using System.Collections.Generic;
 using System;
-using Telbetor.Volna;
 using UnityEngine.UI;
-using Unity.UiComponents;
 using SmartLocalization;
 
 /// <summary>

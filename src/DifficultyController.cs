@@ -1,6 +1,19 @@
 using UnityEngine;
 using System.Collections;
 
+[System.Serializable]
+public class DifficultyLevel
+{
+	public float pickupsSpawnFactor;
+	public float enemy_1_SpawnFactor;
+	public float enemy_2_SpawnFactor;
+	public float enemy_3_SpawnFactor;
+	public float enemy_4_SpawnFactor;
+	public float spawnTime;
+	public int enemyPerSpawn;
+	public float gameSpeed;
+}
+
 public class DifficultyController : MonoBehaviour
 {
 	public float gameSpeedFactor = 0.1f; // разница между интервалами игровой скорости в ходе одного интервала простоты
@@ -129,8 +142,8 @@ public class DifficultyController : MonoBehaviour
         lapCounter++;
 
         lineLetter += 1;
-        // The letter cycles through codes 65 to 92, then wraps.
-        if ( lineLetter > 92 )
+        // The letter cycles through codes 65 to 90, 'A' to 'Z', then wraps.
+        if ( lineLetter > 90 )
         {
             lineLetter = 65;
         }

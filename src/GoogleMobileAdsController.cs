@@ -1,6 +1,12 @@
 using UnityEngine;
 using GoogleMobileAds.Api;
 
+[System.Serializable]
+public class GoogleMobileAdsSettings
+{
+	public string interstitialPubID;
+}
+
 public class GoogleMobileAdsController : MonoBehaviour
 {
 	public GoogleMobileAdsSettings android;

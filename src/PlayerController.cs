@@ -95,12 +95,12 @@ public class PlayerController : MonoBehaviour
 
 		offset -= speed * gameController.gameSpeed * Time.deltaTime;
 
-		// Wraps offset back by one wave period, 2π/phase, to keep the float small. With phase 2, a
-		// period is about 3.14.
+		// Wraps offset back toward zero by one wave period, 2π/phase, to keep the float small. With
+		// phase 2, a period is about 3.14.
 		float period = 2 * Mathf.PI;
 		if (Mathf.Abs (offset) >= period / phase)
 		{
-			offset = offset - period / phase;
+			offset = offset - Mathf.Sign (offset) * period / phase;
 		}
 	}
 

@@ -2,6 +2,28 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
+[System.Serializable]
+public class CraftUISettings
+{
+	public GameObject content;
+	public GameObject elementPrefrab;
+	public float leftPadding;
+	public float rightPadding;
+	public float size;
+	public float space;
+	public float delay;
+	public Button craftButton;
+	public Text cost;
+}
+
+[System.Serializable]
+public class PlayerSetItem
+{
+	public Sprite sprite;
+	public int cost;
+	public float xPos;
+}
+
 public class PlayersSetController : MonoBehaviour
 {
 	public GameController gameController;
@@ -167,7 +189,7 @@ public class PlayersSetController : MonoBehaviour
 		PlayerPrefs.Save ();
 	}
 
-	private void OnCraftStarted ()
+	public void OnCraftStarted ()
 	{
 		gameController.controllers.playerController.craftCharacterEffect.Play ();
 		craftUISettings.craftButton.interactable = false;

@@ -58,6 +58,7 @@ public class ScoreController : MonoBehaviour
 		enemyKilled = 0;
 		pickupCollected = PlayerPrefs.GetInt ("game.pickupCollected", pickupsOnStart);
 		rageCount = 0;
+		bestScore.text = PlayerPrefs.GetInt ("game.bestScore", 0).ToString ();
 
 		UpdateRageButton ();
 		UpdateText ();

@@ -4,6 +4,7 @@ using System.IO;
 using System;
 
 using GooglePlayGames.BasicApi;
+using SmartLocalization;
 
 [Serializable]
 public class Market
@@ -11,6 +12,26 @@ public class Market
     public string bundleID;
     public string scoreBoardID;
     public string marketUrl;
+}
+
+/// <summary>
+/// The share subject and message, localized from the keys that the scene sets.
+/// </summary>
+[Serializable]
+public class ScreenShotMessage
+{
+    public string subjLocalizationID;
+    public string messageLocalizationID;
+
+    public string subj
+    {
+        get { return LanguageManager.Instance.GetTextValue(subjLocalizationID); }
+    }
+
+    public string message
+    {
+        get { return LanguageManager.Instance.GetTextValue(messageLocalizationID); }
+    }
 }
 
 public class SocialManager : MonoBehaviour

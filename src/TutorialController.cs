@@ -23,6 +23,15 @@ public class TutorialController : MonoBehaviour
     private float timeDelayCounter; // for press and release
     private string stage3StartText;
 
+    [Serializable]
+    public struct Settings
+    {
+        public int enemyToAvoid;
+        public float pressTimeDelay;
+        public float releaseTimeDelay;
+        public float stageSwitchTime;
+    }
+
 
     public void NextStep()
     {

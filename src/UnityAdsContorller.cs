@@ -4,6 +4,14 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
+[Serializable]
+public class VideoAds
+{
+    public string unityAdsID;
+    public string rewardZoneID;
+    public string otherZoneID;
+}
+
 /// <summary>
 /// Starts Unity Ads, polls zone readiness every updateTime seconds, and shows the rewarded video
 /// buttons after a game over once an ad is ready.

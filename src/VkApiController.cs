@@ -1,5 +1,4 @@
 using com.playGenesis.VkUnityPlugin;
-using Telbetor.Volna;
 using Facebook.MiniJSON;
 using System;
 using System.Collections;
