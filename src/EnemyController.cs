@@ -13,8 +13,9 @@ public class EnemyController : MonoBehaviour
 
     public void IsGenerated(Vector3 spawnPos)
     {
+        // Only an enemy placed at or beyond the zero line can pass it.
         transform.position = spawnPos;
-        isArmed = true;
+        isArmed = spawnPos.x >= GameController.Get().controllers.zeroLineController.transform.position.x;
 
         EnemyPart[] parts = GetComponentsInChildren<EnemyPart>();
         for (int i = 0; i < parts.Length; i++)

@@ -62,7 +62,7 @@ public class WaveSettings
             float maxTime = (startValue_ - defaultValue) / movementDelta;
 
             float currentDeltaTime = Time.time - touchTime_ - delayBeforeFade;
-            if (currentDeltaTime > maxTime)
+            if (currentDeltaTime >= maxTime)
             {
                 currentValue_ = defaultValue;
                 isUpdateComplete = true;
@@ -76,7 +76,7 @@ public class WaveSettings
             float maxTime = (defaultValue - startValue_) / movementDelta;
 
             float currentDeltaTime = Time.time - touchTime_ - delayBeforeFade;
-            if (currentDeltaTime > maxTime)
+            if (currentDeltaTime >= maxTime)
             {
                 currentValue_ = defaultValue;
                 isUpdateComplete = true;
