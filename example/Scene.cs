@@ -83,7 +83,7 @@ public static class Scene
         DifficultyController difficulty = Make("Difficulty").AddComponent<DifficultyController>();
         difficulty.gameController = game;
         difficulty.switchTime = 2f;
-        difficulty.gameSpeedFactor = 0.5f;
+        difficulty.gameSpeedFactor = 0.25f;
         difficulty.difficultyLevels = new[]
         {
             Level(0.5f, 0.5f, 0.3f, 0.3f, 0.3f, 0.5f, 1, 3f),
@@ -345,7 +345,8 @@ public static class Scene
 
     private static GameObject Pooled(string name, GameObject prefabs, string tag, Vector2? colliderSize)
     {
-        GameObject go = Make(name, prefabs, tag);
+        // Placed off screen, where the pool leaves an instance that the generator does not place.
+        GameObject go = Make(name, prefabs, tag, y: 100f);
         go.AddComponent<ScrollingObjectController>();
         if (colliderSize != null)
         {
