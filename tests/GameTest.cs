@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
     protected GameTest(bool tutorial = false)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()));
+        Directory.CreateDirectory(Application.persistentDataPath);
         Engine.Reset();
         UnityEngine.Random.InitState(7);
         Console.SetOut(log);
@@ -34,6 +35,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     protected static GameController Game => GameController.Get();
