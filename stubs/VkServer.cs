@@ -18,9 +18,11 @@ namespace com.playGenesis.VkUnityPlugin
 
         internal static string FirstAccount() => Data["users"][0]["id"].ToString();
 
+        static JsonNode Account(string id) => Data["users"].AsArray().First(u => u["id"].ToString() == id);
+
         static JsonObject User(string id)
         {
-            JsonObject user = Data["users"].AsArray().First(u => u["id"].ToString() == id).DeepClone().AsObject();
+            JsonObject user = Account(id).DeepClone().AsObject();
             user.Remove("friends");
             return user;
         }
@@ -39,7 +41,7 @@ namespace com.playGenesis.VkUnityPlugin
                     response = new JsonArray(q["user_ids"].Split(',').Select(id => (JsonNode)User(id)).ToArray());
                     break;
                 case "friends.get":
-                    JsonNode[] friends = Data["users"].AsArray().First(u => u["id"].ToString() == q["user_id"])["friends"].AsArray()
+                    JsonNode[] friends = Account(q["user_id"])["friends"].AsArray()
                         .Select(f => (JsonNode)User(f.ToString())).ToArray();
                     response = new JsonObject { ["count"] = friends.Length, ["items"] = new JsonArray(friends) };
                     break;

@@ -57,6 +57,14 @@ public abstract class GameTest : IDisposable
         new DifficultyLevel { pickupsSpawnFactor = pickups, enemy_1_SpawnFactor = enemies, spawnTime = 0.5f, enemyPerSpawn = enemyPerSpawn, gameSpeed = 3f }
     };
 
+    /// <summary>Reloads the scene as a fresh load does and runs its first frame.</summary>
+    protected static void Reload()
+    {
+        Game.RestartGame(false);
+        Engine.Frame();
+        Engine.Frame();
+    }
+
     /// <summary>Keeps the generator's lanes out of the player's reach.</summary>
     protected static void FarLanes() => C.generatorController.points = new[] { 6f };
 

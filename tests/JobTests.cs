@@ -29,9 +29,7 @@ public class JobTests : GameTest
         Assert.True(music.isPlaying);
 
         PlayerPrefs.SetInt("game.bestScore", 42);
-        Game.RestartGame(false);
-        Engine.Frame();
-        Engine.Frame();
+        Reload();
 
         Assert.Equal("42", Text("Top", "Best"));
         Assert.Same(music, BackgroundMusicController.Instance.music);
@@ -228,9 +226,7 @@ public class JobTests : GameTest
         try
         {
             CultureInfo.CurrentUICulture = new CultureInfo(culture);
-            Game.RestartGame(false);
-            Engine.Frame();
-            Engine.Frame();
+            Reload();
             Assert.Equal(title, Text("Lobby", "Title"));
             Assert.Equal("logo_" + code + ".png", Object.FindObjectsOfType<Image>().Single(i => i.gameObject.name == "Logo").sprite.texture.name);
             Button play = Object.FindObjectsOfType<Button>().Single(b => b.gameObject.name == "Play");

@@ -137,9 +137,7 @@ public class RuleTests : GameTest
     {
         PlayerPrefs.SetInt("game.lastOpenedCharacterID", lastOpened);
         PlayerPrefs.SetInt("game.selectedCharacterID", selected);
-        Game.RestartGame(false);
-        Engine.Frame();
-        Engine.Frame();
+        Reload();
         Assert.Same(C.playersSetController.playersSet[expectedSelected].sprite, C.playerController.head.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(expectedOpened + 1, Object.FindObjectsOfType<Button>(true).Count(b => b.gameObject.name == "Character" && b.transform.parent.gameObject.name == "Content"));
     }
