@@ -29,12 +29,17 @@ public static class Program
             }
             Console.WriteLine("> " + line);
             string answer = Commands.Run(line);
+            if (Engine.sceneLoaded)
+            {
+                Engine.Frame();
+            }
             if (answer != null)
             {
                 Console.WriteLine(answer);
             }
             Console.WriteLine(Commands.Show());
         }
+        PlayerPrefs.Save();
     }
 }
 
@@ -44,9 +49,9 @@ public static class Commands
     public static string Run(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words[0] == "wait" && words.Length == 2)
+        if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
-            Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+            Engine.Run(seconds);
             return null;
         }
         if (words.Length < 2 || !new[] { "tap", "hold", "release" }.Contains(words[0]))
@@ -56,7 +61,11 @@ public static class Commands
 
         Button[] named = UnityEngine.Object.FindObjectsOfType<Button>(true).Where(b => b.gameObject.name == words[1]).ToArray();
         Button[] shown = named.Where(b => b.gameObject.activeInHierarchy).ToArray();
-        int n = words.Length > 2 ? int.Parse(words[2]) : 1;
+        int n = 1;
+        if (words.Length > 2 && (!int.TryParse(words[2], out n) || n < 1))
+        {
+            return "unknown command: " + line;
+        }
         if (named.Length == 0)
         {
             return "no button " + words[1];

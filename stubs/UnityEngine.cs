@@ -218,6 +218,9 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static int frameCount;
 
+        /// <summary>Set by a frame that ended by loading a scene, whose objects have not yet run a frame.</summary>
+        public static bool sceneLoaded;
+
         public static void RegisterScene(string sceneName, Action build) => scenes[sceneName] = build;
 
         /// <summary>Destroys the scene's objects, all but those kept with DontDestroyOnLoad, and builds the named scene.</summary>
@@ -255,6 +258,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
+            sceneLoaded = false;
             Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             Time.time += Time.deltaTime;
             GUI.labels.Clear();
@@ -281,6 +285,7 @@ namespace UnityEngine
                 string level = pendingLevel;
                 pendingLevel = null;
                 LoadScene(level);
+                sceneLoaded = true;
             }
         }
 
