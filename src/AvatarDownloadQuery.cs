@@ -40,6 +40,7 @@ public class AvatarDownloadQuery
 
 
     Status status = Status.NotStarted;
+    private IEnumerator routine;
 
 
     public void Run(MonoBehaviour mb)
@@ -47,7 +48,8 @@ public class AvatarDownloadQuery
 
         status = Status.InProgress;
         counter = 0;
-        mb.StartCoroutine(Update());
+        routine = Update();
+        mb.StartCoroutine(routine);
     }
 
 
@@ -56,9 +58,10 @@ public class AvatarDownloadQuery
     {
         status = Status.Canceled;
         counter = 0;
-        // Update() here creates a new iterator, so the running one keeps going; it is the Canceled
-        // status that ends it after its current download.
-        mb.StopCoroutine(Update());
+        if (routine != null)
+        {
+            mb.StopCoroutine(routine);
+        }
     }
 
 
@@ -74,12 +77,16 @@ public class AvatarDownloadQuery
             {
                 WWW www = new WWW(query[counter].url);
                 yield return www;
-                // Checked after every download, so a cancel takes effect between images rather
-                // than during one.
+                // Checked after every download as well; Stop also stops this coroutine itself.
                 if (status == Status.Canceled)
                     yield break;
-                Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100f);
-                query[counter].image.sprite = spr;
+                // A failed download leaves the image as it is.
+                if (String.IsNullOrEmpty(www.error))
+                {
+                    Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100f);
+                    query[counter].image.sprite = spr;
+                }
+                www.Dispose();
                 counter++;
             }
             status = Status.Completed;

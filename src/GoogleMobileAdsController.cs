@@ -100,10 +100,10 @@ public class GoogleMobileAdsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Always returns the Android settings, whatever the platform.
+	/// The iOS settings on an iPhone, else the Android ones.
 	/// </summary>
 	private GoogleMobileAdsSettings GetPubID ()
 	{
-		return android;
+		return Application.platform == RuntimePlatform.IPhonePlayer ? iOS : android;
 	}
 }

@@ -90,7 +90,7 @@ public class LocalizationUiButton : LocalizationItem<Button>
 			return null;
 		}
 
-		Vector2 pivot = spr.pivot;
+		Vector2 pivot = new Vector2 (spr.pivot.x / spr.rect.width, spr.pivot.y / spr.rect.height);
 		float pixelsPerUnit = spr.pixelsPerUnit;
 
 		Sprite newSpr = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), pivot, pixelsPerUnit);
@@ -138,7 +138,7 @@ public class LocalizationUiImage : LocalizationItem<Image>
 		}
 
 		// Needs an assigned sprite for its pivot and scale.
-		Vector2 pivot = obj.sprite.pivot;
+		Vector2 pivot = new Vector2 (obj.sprite.pivot.x / obj.sprite.rect.width, obj.sprite.pivot.y / obj.sprite.rect.height);
 		float pixelsPerUnit = obj.sprite.pixelsPerUnit;
 
 		Sprite spr = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), pivot, pixelsPerUnit);

@@ -100,13 +100,13 @@ public class PlayersSetController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts lastOpenedCharacter slots and one fewer gap. With 3 opened (index 2), size 100, space
-	/// 10 and padding 20 + 20, the width is 250.
+	/// Counts lastOpenedCharacter + 1 slots and one fewer gap. With 3 opened (index 2), size 100,
+	/// space 10 and padding 20 + 20, the width is 360.
 	/// </summary>
 	private float GetUIContentWidth ()
 	{
-		float w = craftUISettings.leftPadding + lastOpenedCharacter * craftUISettings.size
-			+ (lastOpenedCharacter - 1) * craftUISettings.space + craftUISettings.rightPadding;
+		float w = craftUISettings.leftPadding + (lastOpenedCharacter + 1) * craftUISettings.size
+			+ lastOpenedCharacter * craftUISettings.space + craftUISettings.rightPadding;
 		return w;
 	}
 

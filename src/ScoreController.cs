@@ -177,10 +177,10 @@ public class ScoreController : MonoBehaviour
 			return;
 		}
 
-		// The price is taken before rageCount rises, so the next rage costs more. The button stays
-		// off until the rage completes.
-		SubstractFromPickup (price);
+		// The price is read before rageCount rises, so the next rage costs more and the price text,
+		// refreshed by SubstractFromPickup, shows it. The button stays off until the rage completes.
 		rageCount++;
+		SubstractFromPickup (price);
 		rageButton.interactable = false;
 
 		gameController.controllers.playerController.OnRageStarted ();
@@ -198,6 +198,7 @@ public class ScoreController : MonoBehaviour
 		PushInConfig ();
 		UpdateRageButton ();
 		UpdateText ();
+		UpdateCanBuyIcon ();
 	}
 
 	private void UpdateCanBuyIcon ()

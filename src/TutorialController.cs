@@ -45,6 +45,7 @@ public class TutorialController : MonoBehaviour
 
         currentStep++;
         stepStartedAt = Time.time;
+        timeDelayCounter = 0f;
         if (currentStep >= tutorialsSteps.Length)
         {
         }

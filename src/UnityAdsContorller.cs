@@ -163,10 +163,10 @@ public class UnityAdsContorller : MonoBehaviour
     }
 
     /// <summary>
-    /// Always returns the Android settings; iosSettings is never read.
+    /// iosSettings on an iPhone, else the Android settings.
     /// </summary>
     private VideoAds GetCurrentSettins()
     {
-        return this.androidSettings;
+        return Application.platform == RuntimePlatform.IPhonePlayer ? this.iosSettings : this.androidSettings;
     }
 }

@@ -114,8 +114,8 @@ public class VkApiController : MonoBehaviour
         if (isFirstUpdate)
         {
             isFirstUpdate = false;
-            VkApi.VkApiInstance.LoggedIn += () => { StartWorkingWithVk(); };
-            VkApi.VkApiInstance.LoggedOut += () => { EndWorkingWithVk(); };
+            VkApi.VkApiInstance.LoggedIn += StartWorkingWithVk;
+            VkApi.VkApiInstance.LoggedOut += EndWorkingWithVk;
 
             // The plugin may already be logged in before the handlers exist, so the current state
             // is applied once directly.
@@ -128,6 +128,12 @@ public class VkApiController : MonoBehaviour
                 EndWorkingWithVk();
             }
         }
+    }
+
+    void OnDestroy()
+    {
+        VkApi.VkApiInstance.LoggedIn -= StartWorkingWithVk;
+        VkApi.VkApiInstance.LoggedOut -= EndWorkingWithVk;
     }
 
     void StartWorkingWithVk()
@@ -189,13 +195,10 @@ public class VkApiController : MonoBehaviour
         userNameAndSurname.text = user.first_name + " " + user.last_name;
 
         string avatarURL = user.photo_100;
-        // With no avatar URL this returns early, so the membership checks below do not run either.
-        if (String.IsNullOrEmpty(avatarURL))
+        if (!String.IsNullOrEmpty(avatarURL))
         {
-            return;
+            StartCoroutine(DownloadAvatar(avatarURL));
         }
-
-        StartCoroutine(DownloadAvatar(avatarURL));
 
         //get current user (me) and other community status
         vkGames.UpdateJoinStatus(VkApi.currentToken.user_id);
@@ -207,8 +210,12 @@ public class VkApiController : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100f);
-        avatar.sprite = spr;
+        if (String.IsNullOrEmpty(www.error))
+        {
+            Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100f);
+            avatar.sprite = spr;
+        }
+        www.Dispose();
         yield return null;
     }
 

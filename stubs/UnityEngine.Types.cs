@@ -248,20 +248,26 @@ namespace UnityEngine
         public Vector2 pivot;
         public float pixelsPerUnit;
 
+        /// <summary>The pivot is given normalized and kept in pixels, as the engine keeps it.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
     }
 
-    /// <summary>There is no network: the texture is a blank placeholder.</summary>
-    public class WWW
+    /// <summary>There is no network: the texture is a blank placeholder, and there is no error.</summary>
+    public class WWW : IDisposable
     {
         public readonly string url;
         public Texture2D texture;
+        public string error;
 
         public WWW(string url)
         {
             this.url = url;
             texture = new Texture2D(100, 100, TextureFormat.RGB24, false) { name = url };
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -109,6 +109,10 @@ namespace UnityEngine
 
         internal void DestroyTree()
         {
+            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>())
+            {
+                Engine.Send(b, "OnDestroy");
+            }
             destroyed = true;
             Engine.objects.Remove(this);
             foreach (Transform child in transform.children.ToArray())
@@ -371,7 +375,7 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
 
-        static void Send(MonoBehaviour b, string message, params object[] args)
+        internal static void Send(MonoBehaviour b, string message, params object[] args)
         {
             if (!b || !b.gameObject.activeInHierarchy)
             {

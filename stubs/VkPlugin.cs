@@ -50,31 +50,19 @@ namespace com.playGenesis.VkUnityPlugin
         {
             currentToken.user_id = VkServer.FirstAccount();
             isUserLoggedIn = true;
-            Raise(LoggedIn);
+            LoggedIn?.Invoke();
         }
 
         public void Logout()
         {
             currentToken.user_id = null;
             isUserLoggedIn = false;
-            Raise(LoggedOut);
+            LoggedOut?.Invoke();
         }
 
         public void Call(string methodAndQuery, Action<VkResponseRaw, object[]> callback, params object[] args)
         {
             callback(new VkResponseRaw { text = VkServer.Answer(methodAndQuery, currentToken.user_id) }, args);
-        }
-
-        /// <summary>Listeners of a destroyed scene object are skipped.</summary>
-        static void Raise(Action handlers)
-        {
-            foreach (Action handler in handlers?.GetInvocationList() ?? new Delegate[0])
-            {
-                if (!(handler.Target is UnityEngine.Object o) || o)
-                {
-                    handler();
-                }
-            }
         }
     }
 }

@@ -192,6 +192,7 @@ public class JobTests : GameTest
         Assert.Equal("150", Text("Top", "Stars"));
         Assert.Equal("100", Text("Characters", "CraftCost"));
         Assert.Equal(2, Object.FindObjectsOfType<Button>().Count(b => b.gameObject.name == "Character"));
+        Assert.Equal(250f, C.playersSetController.craftUISettings.content.GetComponent<RectTransform>().sizeDelta.x);
         Assert.Contains("game.lastOpenedCharacterID=1", Saved());
         SpriteRenderer head = C.playerController.head.GetComponent<SpriteRenderer>();
         Assert.Same(C.playersSetController.playersSet[1].sprite, head.sprite);
@@ -228,9 +229,12 @@ public class JobTests : GameTest
             CultureInfo.CurrentUICulture = new CultureInfo(culture);
             Reload();
             Assert.Equal(title, Text("Lobby", "Title"));
-            Assert.Equal("logo_" + code + ".png", Object.FindObjectsOfType<Image>().Single(i => i.gameObject.name == "Logo").sprite.texture.name);
+            Sprite logo = Object.FindObjectsOfType<Image>().Single(i => i.gameObject.name == "Logo").sprite;
+            Assert.Equal("logo_" + code + ".png", logo.texture.name);
+            Assert.Equal(32f, logo.pivot.x);
             Button play = Object.FindObjectsOfType<Button>().Single(b => b.gameObject.name == "Play");
             Assert.Equal("button_play_" + code + ".png", play.GetComponent<Image>().sprite.texture.name);
+            Assert.Equal(32f, play.GetComponent<Image>().sprite.pivot.x);
             Assert.Equal("button_play_pressed_" + code + ".png", play.spriteState.pressedSprite.texture.name);
         }
         finally
@@ -275,10 +279,11 @@ public class JobTests : GameTest
     {
         try
         {
+            Reload();
             Tap("VkLogin");
             Assert.Equal("Anna Volkova", Text("Lobby", "VkName"));
             Assert.Equal("VkLogin is hidden", Commands.Run("tap VkLogin"));
-            Assert.Contains("GameAnalytics: OnVkontakteLogin", log.ToString());
+            Assert.Single(log.ToString().Split('\n'), l => l.Contains("GameAnalytics: OnVkontakteLogin"));
 
             Tap("JoinThisGame");
             Assert.Contains("OpenURL: https://vk.com/club70002", log.ToString());
@@ -301,6 +306,12 @@ public class JobTests : GameTest
             Tap("VkLogout");
             Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(true), t => t.gameObject.name == "Friend" && t.parent.gameObject.name == "Content");
             Tap("VkLogin");
+            VkApi.VkApiInstance.Logout();
+            VkApi.VkApiInstance.Login();
+            Tap("InviteFriends");
+            Engine.Run(0.1f);
+            Assert.Equal(new[] { "5002", "5003", "5004" }.Select(id => "https://vk.example/avatars/" + id + ".jpg"),
+                Object.FindObjectsOfType<Image>().Where(i => i.gameObject.name == "Avatar").Select(i => i.sprite.texture.name));
         }
         finally
         {
