@@ -64,7 +64,7 @@ public class ControlController : MonoBehaviour
 
     void Start()
     {
-        playerController = gameController.controllers.playerController; ;
+        playerController = gameController.controllers.playerController;
         Reset();
     }
 

@@ -1,15 +1,13 @@
-public class EnemyPart : UnityEngine.MonoBehaviour
-{
-    private UnityEngine.AudioSource audioSource;
+using UnityEngine;
 
-    public EnemyPart()
-    {
-    }
+public class EnemyPart : MonoBehaviour
+{
+    private AudioSource audioSource;
 
     void Start()
     {
         // Null when no AudioSource is attached; EnemySound then does nothing.
-        audioSource = this.gameObject.GetComponent<UnityEngine.AudioSource>();
+        audioSource = gameObject.GetComponent<AudioSource>();
     }
 
     public void EnemySound()

@@ -216,7 +216,7 @@ public class GeneratorController : MonoBehaviour
 	{
 		if (scaleNumbersCount == 0)
 		{
-			Vector3 whereGeneratePos = (Vector3)whereGenerate;
+			Vector3 whereGeneratePos = whereGenerate;
 			whereGeneratePos.y = 0f;
 			lineController.gameObject.transform.position = whereGeneratePos;
 			lineController.StartMove ();
@@ -227,8 +227,7 @@ public class GeneratorController : MonoBehaviour
 
 		if (numberController)
 		{
-			Vector3 whereGeneratePos = (Vector3)whereGenerate;
-			numberController.Reset (scaleNumbersCount, whereGeneratePos);
+			numberController.Reset (scaleNumbersCount, whereGenerate);
 		}
 		scaleNumbersCount++;
 	}

@@ -215,7 +215,7 @@ public class PlayerController : MonoBehaviour
 		rageEffect.Play ();
 		rageStartTime = Time.time;
 
-		gameController.controllers.soundManager.RangeStart();
+		gameController.controllers.soundManager.RageStart();
 	}
 
 	private void OnRageCompleted ()

@@ -16,7 +16,7 @@ public class SoundManager : MonoBehaviour
     public void Pickup_Star() { Common.PlayRandomSound(pickupStar); }
     public void Checkpoint_Complete() { Common.PlayRandomSound(checkpointComplete); }
     public void Character_Friction() { Common.PlayRandomSound(characterFriction); }
-    public void RangeStart() { Common.PlayRandomSound(rageStart); }
+    public void RageStart() { Common.PlayRandomSound(rageStart); }
     public void RageStop() { Common.PlayRandomSound(rageStop); }
     public void Click() { Common.PlayRandomSound(click); }
 }

@@ -249,7 +249,6 @@ public class TutorialController : MonoBehaviour
         // PASSING
         else if (currentStep == 5)
         {
-            float prec = gameController.controllers.controlController.phase.inPercent;
             if (Time.time - stepStartedAt > settings.stageSwitchTime)
             {
                 NextStep();
